@@ -41,7 +41,9 @@ namespace DropIOCmd.Tests
 		[Fact]
 		public void MissingOptionValue ()
 		{
-			Assert.Contains ("Missing required value for option '--apikey'", Run ("--action", "list", "--apikey").Item2);
+			var (code, output) = Run ("--action", "list", "--apikey");
+			Assert.Equal (-6, code);
+			Assert.Contains ("Missing required value for option '--apikey'", output);
 		}
 
 		[Fact]

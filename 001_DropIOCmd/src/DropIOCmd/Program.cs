@@ -59,6 +59,7 @@ namespace DropIOCmd
 				Console.Write ("greet: ");
 				Console.WriteLine (e.Message);
 				Console.WriteLine ("Try `greet --help' for more information.");
+				Environment.Exit (ERR_NOPARAMS);
 				return;
 			}
 
