@@ -122,14 +122,14 @@ namespace DropIOCmd
 					Environment.Exit (0);
 					break;
 				case	"upload":
-					Drop	dlCreate = null;
+					Drop	dlUpload = null;
 					// The password is optional; without it the drop is looked up by name alone.
 					if( sPassword.Length == 0)
-						dlCreate = Drop.Find (sDropName);
+						dlUpload = Drop.Find (sDropName);
 					else
-						dlCreate = Drop.Find (sDropName, sPassword);
+						dlUpload = Drop.Find (sDropName, sPassword);
 					Console.WriteLine ("Uploading file " + sFileName);
-					Asset	a = dlCreate.AddFile (sFileName);
+					Asset	a = dlUpload.AddFile (sFileName);
 					// Comments are added only when non-empty, and Save is called after adding one.
 					if(sComment.Length != 0)
 					{
